@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Xml;
 
-using UsbDllDemo;
 
 namespace FenvoVik
 {
