@@ -96,25 +96,29 @@ static class Ui
         Row(form, romCode).Selected = true;
     }
 
-    // does action, and inside the modal window that it opens; returns that window's caption
+    // does action, and inside the modal window that it opens; a later one is closed; returns their captions
     public static string Modal(Action action, Action<Form> inside)
     {
-        string caption = null;
+        string captions = null;
+        System.Collections.Generic.List<Form> seen = new System.Collections.Generic.List<Form>();
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         timer.Interval = 100;
         timer.Tick += (s, e) =>
         {
             Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is mainForm));
-            if (dialog == null)
+            if (dialog == null || seen.Contains(dialog))
                 return;
-            timer.Stop();
-            caption = dialog.Text;
-            inside(dialog);
+            seen.Add(dialog);
+            if (captions == null)
+                inside(dialog);
+            else
+                dialog.Close();
+            captions += dialog.Text + ";";
         };
         timer.Start();
         action();
         timer.Stop();
-        return caption;
+        return captions;
     }
 
     // a message box or file dialog answered with OK; a file dialog given this file name first
