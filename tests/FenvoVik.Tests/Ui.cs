@@ -21,14 +21,20 @@ static class Ui
     }
 
     public static string BusFile;
+    static Sensor previous;
 
     public static mainForm Start(params string[] busLines)
     {
+        // the read loop of the window before stops at its mutex, so that it no longer resets the wake-up event that all share
+        Sensor old = previous;
+        if (old != null)
+            new Thread(() => { old.sensor_mutex.WaitOne(); Thread.Sleep(Timeout.Infinite); }) { IsBackground = true }.Start();
         BusFile = Path.GetTempFileName();
         File.WriteAllLines(BusFile, busLines);
         Environment.SetEnvironmentVariable("ONEWIRE_BUS", BusFile);
         mainForm form = new mainForm();
         form.Show();
+        previous = form.theSensor;
         return form;
     }
 
