@@ -122,12 +122,11 @@ namespace WFF_GenericHID_Communication_Library
         {
             byte[] last = new byte[8];
             Array.Copy(report, 3, last, 0, 8);
-            int next = 0;
-            if (last.All(b => b == 0))
+            bool first = last.All(b => b == 0);
+            if (first)
                 Load();
-            else
-                next = sensors.FindIndex(s => s.RomCode.SequenceEqual(last)) + 1;
-            if (next == 0 && last.Any(b => b != 0) || next >= sensors.Count)
+            int next = first ? 0 : sensors.FindIndex(s => s.RomCode.SequenceEqual(last)) + 1;
+            if (next == 0 && !first || next >= sensors.Count)
             {
                 answer[2] = 0xFF;
                 return;
