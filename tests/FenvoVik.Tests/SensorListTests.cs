@@ -39,4 +39,16 @@ public class SensorListTests
             Assert.True(Ui.WaitFor(() => Ui.Row(form, Ui.Humid) != null));
         }
     }
+
+    [Fact]
+    public void A_binary_input_shows_the_resistance_of_the_page_that_it_recalls()
+    {
+        // PeldeZa-UNI "Binary Input": page 1 = 10000 ohm, page 2 empty
+        using (mainForm form = Ui.Start("26B1B2B3B4B5B6B4 info=02010200 1=1027000000000000"))
+        {
+            Ui.Click(form, "button_Scan");
+            Ui.Select(form, "26b1b2b3b4b5b6b4");
+            Assert.True(Ui.WaitFor(() => Ui.Text(form, "label_Info").Contains("AD value: 10000 \u03a9")));
+        }
+    }
 }
