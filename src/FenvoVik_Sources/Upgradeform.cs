@@ -272,17 +272,29 @@ namespace FenvoVik
         private void buttonFwUpgrade_Click(object sender, EventArgs e)
         {
             theSensor.sensor_mutex.WaitOne();
-            Jump2Bootloader();
-            SensorUpgrade();
-            theSensor.sensor_mutex.ReleaseMutex();
+            try
+            {
+                Jump2Bootloader();
+                SensorUpgrade();
+            }
+            finally
+            {
+                theSensor.sensor_mutex.ReleaseMutex();
+            }
         }
 
         private void buttonSetType_Click(object sender, EventArgs e)
         {
             theSensor.sensor_mutex.WaitOne();
-            Jump2Bootloader();
-            SetKey(Convert.ToUInt16(textBoxType.Text));
-            theSensor.sensor_mutex.ReleaseMutex();
+            try
+            {
+                Jump2Bootloader();
+                SetKey(Convert.ToUInt16(textBoxType.Text));
+            }
+            finally
+            {
+                theSensor.sensor_mutex.ReleaseMutex();
+            }
         }
 
         private void buttonGetType_Click(object sender, EventArgs e)

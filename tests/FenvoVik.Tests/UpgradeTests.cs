@@ -80,6 +80,15 @@ public class UpgradeTests
 
             log = Upgrade(form, dialog => Ui.Type(dialog, "textBoxFwFilename", "/nonexistent/fw.shwg"), dialog => Ui.Click(dialog, "buttonFwUpgrade"));
             Assert.Equal("Firmware file load Error !\r\n", log);
+
+            // a file too short for its header and a type that is no number fail, and the sensors are read on
+            string shortFile = Path.GetTempFileName();
+            File.WriteAllBytes(shortFile, new byte[8]);
+            Upgrade(form, dialog => Ui.Type(dialog, "textBoxFwFilename", shortFile), dialog => Assert.ThrowsAny<Exception>(() => Ui.Click(dialog, "buttonFwUpgrade")),
+                dialog => Ui.Type(dialog, "textBoxType", "x"), dialog => Assert.ThrowsAny<Exception>(() => Ui.Click(dialog, "buttonSetType")));
+            File.WriteAllLines(Ui.BusFile, Ui.Bus(Ui.ADUni, Ui.DS18B20));
+            Ui.Click(form, "button_Scan");
+            Assert.True(Ui.WaitFor(() => Ui.Row(form, Ui.DS18B20) != null));
         }
     }
 }
