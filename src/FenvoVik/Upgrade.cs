@@ -110,7 +110,7 @@ namespace FenvoVik
             return checksum;
         }
 
-        public void SensorUpgrade()
+        public void SensorUpgrade(string fileName)
         {
             uint SHWG_HEADER_KEY_1 = 0x53485747; /* SHWG*/
             uint SHWG_HEADER_KEY_2 = 0x53485744; /* SHWD*/
@@ -118,7 +118,7 @@ namespace FenvoVik
             int j;
             int sze;
 
-            byte[] bufferAllBytes = ReadAllBytes(@"C:\Peter\Atmel\ATtiny85\SensorBootloader\pt_shwg\pt_shwg\fw.shwg");
+            byte[] bufferAllBytes = ReadAllBytes(fileName);
 
             int fileLength = bufferAllBytes.Length;
 
