@@ -413,14 +413,12 @@ namespace FenvoVik
                 cData[offset + 7] = (byte)((pConfig.CalTable.Point_Out[i] & 0xFF000000) >> 24);
             }
 
-            WriteConfigTable(cData);
-            return 0;
+            return WriteConfigTable(cData) ? 0 : -1;
         }
 
         public override int SaveSensorSerialID(ref byte[] newRomCode)
         {
-            Write_Internal_Config_Page(125, newRomCode, true);
-            return 0;
+            return Write_Internal_Config_Page(125, newRomCode, true) ? 0 : -1;
         }
 
         bool Save_PT100Resistance()
@@ -434,10 +432,10 @@ namespace FenvoVik
             my_array[2] = (byte)((config.PT100_SaveResistance >> 16) & 0xFF);
             my_array[3] = (byte)((config.PT100_SaveResistance >> 24) & 0xFF);
 
-            Write_Internal_Config_Page(126, my_array, true);
+            bool written = Write_Internal_Config_Page(126, my_array, true);
 
             config.PT100_SaveResistance = int.MaxValue;
-            return true;
+            return written;
         }
 
         public override bool SensorInit()
@@ -573,7 +571,7 @@ namespace FenvoVik
                 if (sType == "Binary Input")
                 {
                     Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                    if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 2))
+                    if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 1))
                     {
                         uint convAd =
                             (uint)(

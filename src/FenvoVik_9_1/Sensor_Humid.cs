@@ -146,14 +146,12 @@ namespace FenvoVik
                 cData[offset + 6] = (byte)((pConfig.CalTable.Point_Out[i] & 0x00FF0000) >> 16);
                 cData[offset + 7] = (byte)((pConfig.CalTable.Point_Out[i] & 0xFF000000) >> 24);
             }
-            WriteConfigTable(cData);
-            return 0;
+            return WriteConfigTable(cData) ? 0 : -1;
         }
 
         public override int SaveSensorSerialID(ref byte[] newRomCode)
         {
-            Write_Internal_Config_Page(125, newRomCode, true);
-            return 0;
+            return Write_Internal_Config_Page(125, newRomCode, true) ? 0 : -1;
         }
 
 

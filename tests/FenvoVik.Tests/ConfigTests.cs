@@ -119,4 +119,22 @@ public class ConfigTests
             Assert.All(Enumerable.Range(3, 5), page => Assert.Equal(new byte[8], Ui.Page(form, Ui.ADUni, page)));
         }
     }
+
+    [Fact]
+    public void A_save_that_a_sensor_gone_from_the_bus_does_not_take_is_no_success()
+    {
+        using (mainForm form = Ui.Scanned(Ui.ADUni, Ui.Humid))
+        {
+            SensorUnit[] units = new[] { Ui.ADUni, Ui.Humid }.Select(rom => { Ui.Select(form, rom); return form.theSensor.ActiveSensorUnit; }).ToArray();
+            System.IO.File.WriteAllText(Ui.BusFile, "");
+            Ui.Click(form, "button_Scan");
+            Assert.True(Ui.WaitFor(() => form.listView_Sensor.Items.Count == 0));
+
+            form.theSensor.sensor_mutex.WaitOne();
+            byte[] newRomCode = new byte[8];
+            Assert.All(units, unit => Assert.Equal(-1, unit.SaveSensorConfig(unit.config)));
+            Assert.All(units, unit => Assert.Equal(-1, unit.SaveSensorSerialID(ref newRomCode)));
+            form.theSensor.sensor_mutex.ReleaseMutex();
+        }
+    }
 }
