@@ -30,7 +30,7 @@ namespace FenvoVik
         public int CalPointNum;
         public string formValue = "---";
         public string formADValue = "---";
-        public bool ExtCal_Flaf = false;
+        public bool ExtCal_Flag = false;
         public bool ReloadDialog_Flag = false;
         public long PT100_Resistance = -1;
         public uint PT100_SaveResistance = int.MaxValue;

@@ -120,7 +120,7 @@ namespace FenvoVik
             else
                 t.theNextSensorUnit = SensorUnit;
         }
-        void CleaneSensorUnit()
+        void CleanSensorUnit()
         {
             while (theSensorUnit != null && theSensorUnit.active_flag == false)
                 theSensorUnit = theSensorUnit.theNextSensorUnit;
@@ -217,14 +217,14 @@ namespace FenvoVik
                 }
                 t2.active_flag = true;
             } while (ret > 0);
-            CleaneSensorUnit();
+            CleanSensorUnit();
         }
-        delegate void ListViewSetValueDelagate(ref string RomCode, string Type, string Value);
+        delegate void ListViewSetValueDelegate(ref string RomCode, string Type, string Value);
         void ListViewSetValue(ref string RomCode, string Type, string Value)
         {
             if (this.mainForm.listView_Sensor.InvokeRequired)
             {
-                this.mainForm.listView_Sensor.BeginInvoke(new ListViewSetValueDelagate(ListViewSetValue), new object[] { RomCode, Type, Value });
+                this.mainForm.listView_Sensor.BeginInvoke(new ListViewSetValueDelegate(ListViewSetValue), new object[] { RomCode, Type, Value });
                 return;
             }
             foreach (ListViewItem item in this.mainForm.listView_Sensor.Items)

@@ -30,10 +30,10 @@ namespace FenvoVik
             crc = (byte)CRC8.compute(Info, 0, 8, 0);
             if (crc == Info[8])
             {
-                int calib_w1 = Info[0x00] | (Info[0x01] << 8);
+                int index = Info[0x00] | (Info[0x01] << 8);
                 this.config.Ver = Info[0x02] | (Info[0x03] << 8);
                 this.config.Sn_Oid_Crc = Info[0x04];
-                if (calib_w1 == 7)
+                if (index == 7)
                     this.sType = "Temp 1Wire";
             }
             else
@@ -114,11 +114,11 @@ namespace FenvoVik
         }
         public override int SaveSensorSerialID(ref byte[] newRomCode)
         {
-            byte calib_c8;
+            byte crc;
 
             newRomCode[0] = (byte)0x28;
-            calib_c8 = (byte)CRC8.compute(newRomCode, 0, 7, 0);
-            newRomCode[7] = calib_c8;
+            crc = (byte)CRC8.compute(newRomCode, 0, 7, 0);
+            newRomCode[7] = crc;
             this.Sensor.theUsbDemoDevice.DallasCommand(ref this.RomCode, 0xda, 2);
             this.Sensor.theUsbDemoDevice.Dallas_Write(ref newRomCode, 0x08);
             return 0;
@@ -136,7 +136,7 @@ namespace FenvoVik
         public override bool GetValue(ref int value, ref int ad_value)
         {
             byte[] readdata = new byte[9];
-            if (this.Sensor.theUsbDemoDevice.DallasReadStradchpad(ref this.RomCode, ref readdata, -1))
+            if (this.Sensor.theUsbDemoDevice.DallasReadScratchpad(ref this.RomCode, ref readdata, -1))
             {
                 ad_value = (Int16)(readdata[0] + (readdata[1] << 8));
                 double value_f = (double)ad_value;

@@ -56,12 +56,12 @@ namespace FenvoVik
                         for (int j = 0; j < 8; j++)
                             my_array[j] = 0x00;
 
-                    if (!Sensor.theUsbDemoDevice.DallasWriteStradchpad(ref this.RomCode, ref my_array, i))
+                    if (!Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref this.RomCode, ref my_array, i))
                         return false;
                 }
             }
 
-            if (!Sensor.theUsbDemoDevice.DallasWriteStradchpad(ref this.RomCode, ref pData, page))
+            if (!Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref this.RomCode, ref pData, page))
                 return false;
 
             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_PermWritePage, page);
@@ -77,7 +77,7 @@ namespace FenvoVik
             for (int page = 0; page < 16; page++)
             {
                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, page);
-                if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref read_page, page))
+                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref read_page, page))
                 {
                     Array.Copy(read_page, 0, config_page, page * 8, 8);
                 }
@@ -112,8 +112,8 @@ namespace FenvoVik
             if (cData==null)
                 return false;
             
-            config.ExtCal_Flaf = cData[12] == 8;
-            if (config.ExtCal_Flaf == true)
+            config.ExtCal_Flag = cData[12] == 8;
+            if (config.ExtCal_Flag == true)
             {
                 config.CalPointNum = 8;
                 config.CalTable_Exponent = -3;
@@ -160,7 +160,7 @@ namespace FenvoVik
             byte[] my_array = new byte[1]; // First byte of scratchpad represents configuration register
             my_array[0] = value;
             // Update the configuration register on the device.
-            return Sensor.theUsbDemoDevice.DallasWriteStradchpad(ref RomCode, ref my_array, 0);
+            return Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref RomCode, ref my_array, 0);
         }
 
         public override bool Configure()
@@ -227,11 +227,11 @@ namespace FenvoVik
             for (int i = 0; i < 8; i++)
             {
                 Array.Copy(pattern, i * 8, one_page, 0, 8);
-                Sensor.theUsbDemoDevice.DallasWriteStradchpad(ref RomCode, ref one_page, 0);
+                Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref RomCode, ref one_page, 0);
             }
             for (int i = 0; i < 8; i++)
             {
-                Sensor.theUsbDemoDevice.DallasWriteStradchpad(ref RomCode, ref one_page, i);
+                Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref RomCode, ref one_page, i);
                 Array.Copy(one_page, 0, my_array, i * 8, 8);
             }
          
@@ -255,7 +255,7 @@ namespace FenvoVik
                 byte[] thdata = new byte[9];
 
                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 0);
-                if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref thdata, 0))
+                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref thdata, 0))
                 {
                     teplota = (thdata[1] + (thdata[2] << 8));
                     napeti = (thdata[3] + (thdata[4] << 8));
@@ -278,7 +278,7 @@ namespace FenvoVik
                 int val = 0;
 
                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 0);
-                if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref thdata, 0))
+                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref thdata, 0))
                 {
                     val =
                         (int)(
@@ -301,7 +301,7 @@ namespace FenvoVik
 
 
                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref thdata, 1))
+                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref thdata, 1))
                 {
 
                     uint pt_res =

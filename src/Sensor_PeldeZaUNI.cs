@@ -27,7 +27,7 @@ namespace FenvoVik
             "Moto hour meter"
         };
 
-        int file_infex = 1;
+        int file_index = 1;
 
         public Sensor_PeldeZaUNI(Sensor Sensor, ref byte[] RomCode)
         {
@@ -60,12 +60,12 @@ namespace FenvoVik
                         for (int j = 0; j < 8; j++)
                             my_array[j] = 0x00;
 
-                    if (!Sensor.theUsbDemoDevice.DallasWriteStradchpad(ref this.RomCode, ref my_array, i))
+                    if (!Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref this.RomCode, ref my_array, i))
                         return false;
                 }
             }
 
-            if (!Sensor.theUsbDemoDevice.DallasWriteStradchpad(ref this.RomCode, ref pData, page))
+            if (!Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref this.RomCode, ref pData, page))
                 return false;
 
             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_PermWritePage, page);
@@ -109,14 +109,14 @@ namespace FenvoVik
             for (int page = 0; page < 16; page++)
             {
                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, page);
-                if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref read_page, page))
+                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref read_page, page))
                 {
                     Array.Copy(read_page, 0, config_page, page * 8, 8);
                 }
                 else
                     return null;
             }
-			file_infex++;
+			file_index++;
             return config_page;
 
          }
@@ -133,7 +133,7 @@ namespace FenvoVik
             int i;
             
             i = 3;
-            while (i < (config.ExtCal_Flaf ? 16 : 8))
+            while (i < (config.ExtCal_Flag ? 16 : 8))
             {
                 Array.Copy(pData, i * 8, my_array, 0, 8);
                 if (!Write_Internal_Config_Page(i, my_array, (i == 3) ? true : false))
@@ -201,7 +201,7 @@ namespace FenvoVik
 
             config.Menu_Enabled = true;
 
-            config.ExtCal_Flaf = cData[12] == 8;
+            config.ExtCal_Flag = cData[12] == 8;
 
             byte crc = (byte)DalSemi.Utils.CRC8.compute(cData, 24, 39, 0x55);
             if (cData[63] != crc)
@@ -233,7 +233,7 @@ namespace FenvoVik
                         //exponent interních jednotek A/D převodníku
                         config.InternalExponent = (sbyte)cData[43];
 
-                        if (config.ExtCal_Flaf)
+                        if (config.ExtCal_Flag)
                         {
                             config.CalPointNum = 8;
                             config.CalTable_Exponent = -3;
@@ -324,7 +324,7 @@ namespace FenvoVik
 
                         config.PeldeZaUNI2_config = cData[58];
 
-                        if (config.ExtCal_Flaf)
+                        if (config.ExtCal_Flag)
                         {
                             config.CalPointNum = 8;
                             config.CalTable_Exponent = -3;
@@ -371,7 +371,7 @@ namespace FenvoVik
             //kalibracni tabulka
             for (int i = 0; i < 3; i++)
             {
-                if (config.ExtCal_Flaf)
+                if (config.ExtCal_Flag)
                 {
                     cData[31 + i * 4] = 0;
                     cData[32 + i * 4] = 0;
@@ -484,7 +484,7 @@ namespace FenvoVik
         public override bool GetValue(ref int value, ref int ad_value)
         {
 
-            bool sFlaf = true;
+            bool sFlag = true;
             byte[] my_array = new byte[9];
 
             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_Convert_ADC, 0);
@@ -494,7 +494,7 @@ namespace FenvoVik
 
 
             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 0);
-            if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 0))
+            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 0))
             {
                 int mdRes;
                 if (config.Type == 3)
@@ -502,7 +502,7 @@ namespace FenvoVik
                     byte[] bv = new byte[] { my_array[3], my_array[4], my_array[5], my_array[6], };
                     mdRes = BitConverter.ToInt32(bv, 0);
                     value = mdRes;
-                    sFlaf = (my_array[7] & 0x01) == 0x01;
+                    sFlag = (my_array[7] & 0x01) == 0x01;
                 }
                 else
                 {
@@ -525,7 +525,7 @@ namespace FenvoVik
                 for (int i = 0; i < my_array.Length; i++)
                     my_array[i] = 0;
                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 1))
+                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
                 {
                     uint pt_res =
                         (uint)(
@@ -548,7 +548,7 @@ namespace FenvoVik
                         {
                             config.RawSensorValue = String.Format("{0:g}\n", (int)pt_res);
                             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 2);
-                            if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 2))
+                            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 2))
                             {
                                 uint convAd =
                                     (uint)(
@@ -571,7 +571,7 @@ namespace FenvoVik
                 if (sType == "Binary Input")
                 {
                     Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                    if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 1))
+                    if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
                     {
                         uint convAd =
                             (uint)(
@@ -591,7 +591,7 @@ namespace FenvoVik
                     if (sType == "PeldeZa-DZ Water detector")
                     {
                         Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                        if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 1))
+                        if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
                         {
                             uint convAd =
                                 (uint)(
@@ -609,7 +609,7 @@ namespace FenvoVik
                         if (sType == "AD Uni")
                         {
                             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                            if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 1))
+                            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
                             {
                                 uint convAd =
                                     (uint)(
@@ -625,7 +625,7 @@ namespace FenvoVik
                             if (sType == "Resistance")
                             {
                                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                                if (Sensor.theUsbDemoDevice.DallasReadStradchpad(ref RomCode, ref my_array, 1))
+                                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
                                 {
                                     uint convAd =
                                         (uint)(
@@ -653,7 +653,7 @@ namespace FenvoVik
                     }
                 }
             }
-            return sFlaf;
+            return sFlag;
         }
     }
 }

@@ -451,7 +451,7 @@ namespace FenvoVik
             return true;
         }
 
-        public bool DallasReadStradchpad(ref byte[] RomCode, ref byte[] data, int page)
+        public bool DallasReadScratchpad(ref byte[] RomCode, ref byte[] data, int page)
         {
             byte[] readData = new byte[64];
             byte[] writeData = new byte[64];
@@ -496,7 +496,7 @@ namespace FenvoVik
 
             writeData[receivedOffset++] = 0x02;
             writeData[receivedOffset++] = 0x08;
-            writeData[receivedOffset++] = 0xBE; //Read scrachpad command
+            writeData[receivedOffset++] = 0xBE; //Read scratchpad command
 
             if (page >= 0)
             {
@@ -598,7 +598,7 @@ namespace FenvoVik
             return true;
         }
 
-        public bool DallasWriteStradchpad(ref byte[] RomCode, ref byte[] data, int page)
+        public bool DallasWriteScratchpad(ref byte[] RomCode, ref byte[] data, int page)
         {
             byte[] readData = new byte[64];
             byte[] writeData = new byte[64];

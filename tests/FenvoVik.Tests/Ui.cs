@@ -146,7 +146,7 @@ static class Ui
         byte[] data = new byte[8];
         form.theSensor.sensor_mutex.WaitOne();
         form.theSensor.theUsbDemoDevice.DallasCommand(ref rom, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, page);
-        form.theSensor.theUsbDemoDevice.DallasReadStradchpad(ref rom, ref data, page);
+        form.theSensor.theUsbDemoDevice.DallasReadScratchpad(ref rom, ref data, page);
         form.theSensor.sensor_mutex.ReleaseMutex();
         return data;
     }
