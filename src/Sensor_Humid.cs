@@ -36,7 +36,7 @@ namespace FenvoVik
             if (pData.Length != 8)
                 return false;
 
-            byte[] my_array = new byte[8];
+            byte[] unlock_page = new byte[8];
             if (unlock)
             {
                 int i;
@@ -45,18 +45,18 @@ namespace FenvoVik
                 {
                     if (i == 3)
                         for (int j = 0; j < 8; j++)
-                            my_array[j] = 0x55;
+                            unlock_page[j] = 0x55;
                     if (i == 4)
                         for (int j = 0; j < 8; j++)
-                            my_array[j] = 0xFF;
+                            unlock_page[j] = 0xFF;
                     if (i == 5)
                         for (int j = 0; j < 8; j++)
-                            my_array[j] = 0xAA;
+                            unlock_page[j] = 0xAA;
                     if (i == 6)
                         for (int j = 0; j < 8; j++)
-                            my_array[j] = 0x00;
+                            unlock_page[j] = 0x00;
 
-                    if (!Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref this.RomCode, ref my_array, i))
+                    if (!Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref this.RomCode, ref unlock_page, i))
                         return false;
                 }
             }
@@ -93,14 +93,14 @@ namespace FenvoVik
             if (pData.Length != 8 * 16)
                 return false;
 
-            byte[] my_array = new byte[8];
+            byte[] write_page = new byte[8];
             int i;
 
             for (i = 8; i < 16; i++)
             {
-                Array.Copy(pData, i * (2 * 4), my_array, 0, 8);
+                Array.Copy(pData, i * (2 * 4), write_page, 0, 8);
 
-                if (!Write_Internal_Config_Page(i, my_array, true))
+                if (!Write_Internal_Config_Page(i, write_page, true))
                     return false;
             }
             return true;
@@ -157,10 +157,10 @@ namespace FenvoVik
 
         bool SetConfigReg(byte value)
         {
-            byte[] my_array = new byte[1]; // First byte of scratchpad represents configuration register
-            my_array[0] = value;
+            byte[] config_reg = new byte[1]; // First byte of scratchpad represents configuration register
+            config_reg[0] = value;
             // Update the configuration register on the device.
-            return Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref RomCode, ref my_array, 0);
+            return Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref RomCode, ref config_reg, 0);
         }
 
         public override bool Configure()
@@ -216,12 +216,12 @@ namespace FenvoVik
         {
             //for debug, create simple pattern in registers
             byte[] pattern = new byte[64];
-            byte[] my_array = new byte[64];
+            byte[] pages = new byte[64];
             byte[] one_page = new byte[8];
             for (byte i = 0; i < 64; i++)
             {
                 pattern[i] = i;
-                my_array[i] = 0;
+                pages[i] = 0;
             }
             
             for (int i = 0; i < 8; i++)
@@ -232,7 +232,7 @@ namespace FenvoVik
             for (int i = 0; i < 8; i++)
             {
                 Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref RomCode, ref one_page, i);
-                Array.Copy(one_page, 0, my_array, i * 8, 8);
+                Array.Copy(one_page, 0, pages, i * 8, 8);
             }
          
 
@@ -335,14 +335,14 @@ namespace FenvoVik
 
         bool DallasGetInfo()
         {
-            byte[] my_array = new byte[9];
+            byte[] info = new byte[9];
             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_ReadROM, -1);
-            Sensor.theUsbDemoDevice.Dallas_Read(ref my_array, 9);
-            if ((byte)DalSemi.Utils.CRC8.compute(my_array, 0, 8, 0) == my_array[8])
+            Sensor.theUsbDemoDevice.Dallas_Read(ref info, 9);
+            if ((byte)DalSemi.Utils.CRC8.compute(info, 0, 8, 0) == info[8])
             {
-                int index = my_array[0] + (my_array[1] << 8);
-                config.Ver = my_array[2] + (my_array[3] << 8);
-                config.Sn_Oid_Crc = my_array[4];
+                int index = info[0] + (info[1] << 8);
+                config.Ver = info[2] + (info[3] << 8);
+                config.Sn_Oid_Crc = info[4];
 
                 if (index == 6)
                 {

@@ -40,7 +40,7 @@ namespace FenvoVik
             if (pData.Length != 8)
                 return false;
 
-            byte[] my_array = new byte[8];
+            byte[] unlock_page = new byte[8];
             if (unlock)
             {
                 int i;
@@ -49,18 +49,18 @@ namespace FenvoVik
                 {
                     if (i == 3)
                         for (int j = 0; j < 8; j++)
-                            my_array[j] = 0x55;
+                            unlock_page[j] = 0x55;
                     if (i == 4)
                         for (int j = 0; j < 8; j++)
-                            my_array[j] = 0xFF;
+                            unlock_page[j] = 0xFF;
                     if (i == 5)
                         for (int j = 0; j < 8; j++)
-                            my_array[j] = 0xAA;
+                            unlock_page[j] = 0xAA;
                     if (i == 6)
                         for (int j = 0; j < 8; j++)
-                            my_array[j] = 0x00;
+                            unlock_page[j] = 0x00;
 
-                    if (!Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref this.RomCode, ref my_array, i))
+                    if (!Sensor.theUsbDemoDevice.DallasWriteScratchpad(ref this.RomCode, ref unlock_page, i))
                         return false;
                 }
             }
@@ -129,14 +129,14 @@ namespace FenvoVik
             byte crc = (byte)DalSemi.Utils.CRC8.compute(pData, 24, 39, 0x55);
             pData[63] = crc;
 
-            byte[] my_array = new byte[8];
+            byte[] write_page = new byte[8];
             int i;
             
             i = 3;
             while (i < (config.ExtCal_Flag ? 16 : 8))
             {
-                Array.Copy(pData, i * 8, my_array, 0, 8);
-                if (!Write_Internal_Config_Page(i, my_array, (i == 3) ? true : false))
+                Array.Copy(pData, i * 8, write_page, 0, 8);
+                if (!Write_Internal_Config_Page(i, write_page, (i == 3) ? true : false))
                     return false;
                 i++;
             }
@@ -144,15 +144,15 @@ namespace FenvoVik
             if (config.Type2 == "PeldeZa-DZ Water detector")
             {
 
-                my_array[0] = config.WLD_Resistance_Lo;
-                my_array[1] = config.WLD_Resistance_Hi;
-                my_array[2] = config.WLD_Resistance_Max;
-                my_array[3] = 0;
-                my_array[4] = 0;
-                my_array[5] = 0;
-                my_array[6] = 0;
-                my_array[7] = (byte)DalSemi.Utils.CRC8.compute(my_array, 0, 7, 0x55);
-                if (!Write_Internal_Config_Page(8,my_array,true))
+                write_page[0] = config.WLD_Resistance_Lo;
+                write_page[1] = config.WLD_Resistance_Hi;
+                write_page[2] = config.WLD_Resistance_Max;
+                write_page[3] = 0;
+                write_page[4] = 0;
+                write_page[5] = 0;
+                write_page[6] = 0;
+                write_page[7] = (byte)DalSemi.Utils.CRC8.compute(write_page, 0, 7, 0x55);
+                if (!Write_Internal_Config_Page(8,write_page,true))
                     return false;
             }
 
@@ -162,15 +162,15 @@ namespace FenvoVik
 
         bool DallasGetInfo()
         {
-            byte[] my_array = new byte[9];
+            byte[] info = new byte[9];
             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_ReadROM, -1);
-            Sensor.theUsbDemoDevice.Dallas_Read(ref my_array, 9);
-            if ((byte)DalSemi.Utils.CRC8.compute(my_array, 0, 8, 0) == my_array[8])
+            Sensor.theUsbDemoDevice.Dallas_Read(ref info, 9);
+            if ((byte)DalSemi.Utils.CRC8.compute(info, 0, 8, 0) == info[8])
             {
-                int index = my_array[0];
-                config.PeldeZaUNI_Ver = my_array[1];
-                config.Ver = my_array[2] + (my_array[3] << 8);
-                config.Sn_Oid_Crc = my_array[4];
+                int index = info[0];
+                config.PeldeZaUNI_Ver = info[1];
+                config.Ver = info[2] + (info[3] << 8);
+                config.Sn_Oid_Crc = info[4];
                 if (index < TypeTxt.Length)
                 {
                     sType = TypeTxt[index];
@@ -423,16 +423,16 @@ namespace FenvoVik
 
         bool Save_PT100Resistance()
         {
-            byte[] my_array = new byte[8];
+            byte[] write_page = new byte[8];
             if (config.PT100_SaveResistance == int.MaxValue)
                 return true;
 
-            my_array[0] = (byte)(config.PT100_SaveResistance & 0xFF);
-            my_array[1] = (byte)((config.PT100_SaveResistance >> 8) & 0xFF);
-            my_array[2] = (byte)((config.PT100_SaveResistance >> 16) & 0xFF);
-            my_array[3] = (byte)((config.PT100_SaveResistance >> 24) & 0xFF);
+            write_page[0] = (byte)(config.PT100_SaveResistance & 0xFF);
+            write_page[1] = (byte)((config.PT100_SaveResistance >> 8) & 0xFF);
+            write_page[2] = (byte)((config.PT100_SaveResistance >> 16) & 0xFF);
+            write_page[3] = (byte)((config.PT100_SaveResistance >> 24) & 0xFF);
 
-            bool written = Write_Internal_Config_Page(126, my_array, true);
+            bool written = Write_Internal_Config_Page(126, write_page, true);
 
             config.PT100_SaveResistance = int.MaxValue;
             return written;
@@ -485,28 +485,28 @@ namespace FenvoVik
         {
 
             bool sFlag = true;
-            byte[] my_array = new byte[9];
+            byte[] scratchpad = new byte[9];
 
             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_Convert_ADC, 0);
-            my_array[0] = 0;
-            Sensor.theUsbDemoDevice.Dallas_Write(ref my_array, 1);
+            scratchpad[0] = 0;
+            Sensor.theUsbDemoDevice.Dallas_Write(ref scratchpad, 1);
 
 
 
             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 0);
-            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 0))
+            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref scratchpad, 0))
             {
                 int mdRes;
                 if (config.Type == 3)
                 {
-                    byte[] bv = new byte[] { my_array[3], my_array[4], my_array[5], my_array[6], };
+                    byte[] bv = new byte[] { scratchpad[3], scratchpad[4], scratchpad[5], scratchpad[6], };
                     mdRes = BitConverter.ToInt32(bv, 0);
                     value = mdRes;
-                    sFlag = (my_array[7] & 0x01) == 0x01;
+                    sFlag = (scratchpad[7] & 0x01) == 0x01;
                 }
                 else
                 {
-                    mdRes = (short)(my_array[3] + (my_array[4] << 8));
+                    mdRes = (short)(scratchpad[3] + (scratchpad[4] << 8));
                     value = Calibration(mdRes);
                 }
                 ad_value = mdRes;
@@ -522,24 +522,24 @@ namespace FenvoVik
 
             else if (sType == "PT100" || sType == "AD Uni 18Bit AD" || sType == "LuxMeter")
             {
-                for (int i = 0; i < my_array.Length; i++)
-                    my_array[i] = 0;
+                for (int i = 0; i < scratchpad.Length; i++)
+                    scratchpad[i] = 0;
                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
+                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref scratchpad, 1))
                 {
                     uint pt_res =
                         (uint)(
-                        ((my_array[0] << 0) & 0x000000FF) |
-                        ((my_array[1] << 8) & 0x0000FF00) |
-                        ((my_array[2] << 16) & 0x00FF0000) |
-                        ((my_array[3] << 24) & 0xFF000000));
+                        ((scratchpad[0] << 0) & 0x000000FF) |
+                        ((scratchpad[1] << 8) & 0x0000FF00) |
+                        ((scratchpad[2] << 16) & 0x00FF0000) |
+                        ((scratchpad[3] << 24) & 0xFF000000));
                     config.PT100_Resistance = pt_res;
                     if (sType == "LuxMeter")
                     {
-                        int exp = (my_array[0] >> 4) & 0xf;
-                        int man = ((my_array[0] << 4) & 0xf0) | (my_array[1] & 0x0f);
+                        int exp = (scratchpad[0] >> 4) & 0xf;
+                        int man = ((scratchpad[0] << 4) & 0xf0) | (scratchpad[1] & 0x0f);
                         config.RawSensorValue = String.Format("Reg 0x03 = {0:g}\nReg 0x04 = {1:g}\nExp = {2:g}\nMan = {3:g}\nLux = {4:0.00}",
-                            my_array[0], my_array[1], exp, man, (Math.Pow(2, exp)) * man * 0.045);
+                            scratchpad[0], scratchpad[1], exp, man, (Math.Pow(2, exp)) * man * 0.045);
 
                     }
                     else
@@ -548,14 +548,14 @@ namespace FenvoVik
                         {
                             config.RawSensorValue = String.Format("{0:g}\n", (int)pt_res);
                             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 2);
-                            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 2))
+                            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref scratchpad, 2))
                             {
                                 uint convAd =
                                     (uint)(
-                                    ((my_array[0] << 0) & 0x000000FF) |
-                                    ((my_array[1] << 8) & 0x0000FF00) |
-                                    ((my_array[2] << 16) & 0x00FF0000) |
-                                    ((my_array[3] << 24) & 0xFF000000));
+                                    ((scratchpad[0] << 0) & 0x000000FF) |
+                                    ((scratchpad[1] << 8) & 0x0000FF00) |
+                                    ((scratchpad[2] << 16) & 0x00FF0000) |
+                                    ((scratchpad[3] << 24) & 0xFF000000));
                                 config.formADValue = Sensor.mainForm.mltostre((int)convAd, config.InternalExponent) + " " + config.InternalAD_Unit;
                             }
                         }
@@ -571,14 +571,14 @@ namespace FenvoVik
                 if (sType == "Binary Input")
                 {
                     Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                    if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
+                    if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref scratchpad, 1))
                     {
                         uint convAd =
                             (uint)(
-                            ((my_array[0] << 0) & 0x000000FF) |
-                            ((my_array[1] << 8) & 0x0000FF00) |
-                            ((my_array[2] << 16) & 0x00FF0000) |
-                            ((my_array[3] << 24) & 0xFF000000));
+                            ((scratchpad[0] << 0) & 0x000000FF) |
+                            ((scratchpad[1] << 8) & 0x0000FF00) |
+                            ((scratchpad[2] << 16) & 0x00FF0000) |
+                            ((scratchpad[3] << 24) & 0xFF000000));
                         if (convAd >= 65535)
                             config.formADValue = " ∞";
                         else
@@ -591,14 +591,14 @@ namespace FenvoVik
                     if (sType == "PeldeZa-DZ Water detector")
                     {
                         Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                        if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
+                        if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref scratchpad, 1))
                         {
                             uint convAd =
                                 (uint)(
-                                ((my_array[0] << 0) & 0x000000FF) |
-                                ((my_array[1] << 8) & 0x0000FF00) |
-                                ((my_array[2] << 16) & 0x00FF0000) |
-                                ((my_array[3] << 24) & 0xFF000000));
+                                ((scratchpad[0] << 0) & 0x000000FF) |
+                                ((scratchpad[1] << 8) & 0x0000FF00) |
+                                ((scratchpad[2] << 16) & 0x00FF0000) |
+                                ((scratchpad[3] << 24) & 0xFF000000));
 
                             config.formADValue = convAd.ToString() + " kΩ";
                         }
@@ -609,14 +609,14 @@ namespace FenvoVik
                         if (sType == "AD Uni")
                         {
                             Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
+                            if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref scratchpad, 1))
                             {
                                 uint convAd =
                                     (uint)(
-                                    ((my_array[0] << 0) & 0x000000FF) |
-                                    ((my_array[1] << 8) & 0x0000FF00) |
-                                    ((my_array[2] << 16) & 0x00FF0000) |
-                                    ((my_array[3] << 24) & 0xFF000000));
+                                    ((scratchpad[0] << 0) & 0x000000FF) |
+                                    ((scratchpad[1] << 8) & 0x0000FF00) |
+                                    ((scratchpad[2] << 16) & 0x00FF0000) |
+                                    ((scratchpad[3] << 24) & 0xFF000000));
                                 config.formADValue = convAd.ToString() + " AD";
                             }
                         }
@@ -625,14 +625,14 @@ namespace FenvoVik
                             if (sType == "Resistance")
                             {
                                 Sensor.theUsbDemoDevice.DallasCommand(ref RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_RecallMemory, 1);
-                                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref my_array, 1))
+                                if (Sensor.theUsbDemoDevice.DallasReadScratchpad(ref RomCode, ref scratchpad, 1))
                                 {
                                     uint convAd =
                                         (uint)(
-                                        ((my_array[0] << 0) & 0x000000FF) |
-                                        ((my_array[1] << 8) & 0x0000FF00) |
-                                        ((my_array[2] << 16) & 0x00FF0000) |
-                                        ((my_array[3] << 24) & 0xFF000000));
+                                        ((scratchpad[0] << 0) & 0x000000FF) |
+                                        ((scratchpad[1] << 8) & 0x0000FF00) |
+                                        ((scratchpad[2] << 16) & 0x00FF0000) |
+                                        ((scratchpad[3] << 24) & 0xFF000000));
                                     config.formADValue = Sensor.mainForm.mltostre((int)convAd, config.InternalExponent) + " " + config.InternalAD_Unit;
 
                                     config.PT100_Resistance = convAd;
