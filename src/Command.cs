@@ -1,6 +1,7 @@
 namespace DallasSemiconductorAdapterDemo
 {
-    // 1-Wire function command codes for usbDallasDevice.DallasCommand (DS2438 command set of family 0x26)
+    // 1-Wire function command codes for usbDallasDevice.DallasCommand (DS2438 command set of family 0x26;
+    // the DS18B20 shares ReadROM, the info read, and Convert_T)
     class Command
     {
         public const int Dallas_Ext_ReadROM = 0xD8;

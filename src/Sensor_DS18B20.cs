@@ -25,7 +25,7 @@ namespace FenvoVik
             byte[] Info = new byte[9];
             byte crc;
 
-            this.Sensor.theUsbDemoDevice.DallasCommand(ref this.RomCode, 0xd8, -1);
+            this.Sensor.theUsbDemoDevice.DallasCommand(ref this.RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_ReadROM, -1);
             this.Sensor.theUsbDemoDevice.Dallas_Read(ref Info, 9);
             crc = (byte)CRC8.compute(Info, 0, 8, 0);
             if (crc == Info[8])
@@ -130,7 +130,7 @@ namespace FenvoVik
         }
         public override bool Conv()
         {
-            this.Sensor.theUsbDemoDevice.DallasCommand(ref this.RomCode, 0x44, -1);
+            this.Sensor.theUsbDemoDevice.DallasCommand(ref this.RomCode, DallasSemiconductorAdapterDemo.Command.Dallas_Ext_Convert_T, -1);
             return true;
         }
         public override bool GetValue(ref int value, ref int ad_value)
