@@ -9,7 +9,7 @@ namespace FenvoVik
     {
         public Sensor_DS18B20(Sensor Sensor, ref byte[] RomCode)
         {
-            this.sType = String.Format("Temp");
+            this.sType = "Temp";
             this.SensorSet(Sensor, ref RomCode);
             this.config.AD_Name = "Temp";
             this.config.AD_Unit = "C";
@@ -114,11 +114,8 @@ namespace FenvoVik
         }
         public override int SaveSensorSerialID(ref byte[] newRomCode)
         {
-            byte crc;
-
-            newRomCode[0] = (byte)0x28;
-            crc = (byte)CRC8.compute(newRomCode, 0, 7, 0);
-            newRomCode[7] = crc;
+            newRomCode[0] = 0x28;
+            newRomCode[7] = (byte)CRC8.compute(newRomCode, 0, 7, 0);
             this.Sensor.theUsbDemoDevice.DallasCommand(ref this.RomCode, 0xda, 2);
             this.Sensor.theUsbDemoDevice.Dallas_Write(ref newRomCode, 0x08);
             return 0;
@@ -139,12 +136,12 @@ namespace FenvoVik
             if (this.Sensor.theUsbDemoDevice.DallasReadScratchpad(ref this.RomCode, ref readdata, -1))
             {
                 ad_value = (Int16)(readdata[0] + (readdata[1] << 8));
-                double value_f = (double)ad_value;
+                double value_f = ad_value;
                 value = (int)((value_f / 16) * 1000);
                 if (this.config.CalPointNum == 8)
                 {
                     int value2 = (Int16)(readdata[2] + (readdata[3] << 8));
-                    value_f = (double)value2;
+                    value_f = value2;
                     value2 = (int)((value_f / 16) * 1000);
                     this.config.formADValue = this.Sensor.mainForm.mltostre(value2, config.Exponent) + " " + this.config.AD_Unit;
 

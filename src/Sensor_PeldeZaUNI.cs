@@ -32,7 +32,7 @@ namespace FenvoVik
         public Sensor_PeldeZaUNI(Sensor Sensor, ref byte[] RomCode)
         {
             SensorSet(Sensor, ref RomCode);
-            sType = String.Format("PeldeZaUNI");
+            sType = "PeldeZaUNI";
         }
 
         bool Write_Internal_Config_Page(int page, byte[] pData, bool unlock)
@@ -136,7 +136,7 @@ namespace FenvoVik
             while (i < (config.ExtCal_Flag ? 16 : 8))
             {
                 Array.Copy(pData, i * 8, write_page, 0, 8);
-                if (!Write_Internal_Config_Page(i, write_page, (i == 3) ? true : false))
+                if (!Write_Internal_Config_Page(i, write_page, i == 3))
                     return false;
                 i++;
             }

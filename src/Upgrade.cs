@@ -103,7 +103,7 @@ namespace FenvoVik
             {
                 if (i != 14 && i != 15)
                 {
-                    checksum += (UInt16)(buffer[i]);
+                    checksum += buffer[i];
                 }
             }
 
@@ -130,22 +130,22 @@ namespace FenvoVik
             UInt16 headerChecksum;
             UInt16 localChecksum;
 
-            magicCode = (UInt32)(((UInt32)(bufferAllBytes[3])));
-            magicCode |= (UInt32)(((UInt32)(bufferAllBytes[2]) << 8));
-            magicCode |= (UInt32)(((UInt32)(bufferAllBytes[1]) << 16));
-            magicCode |= (UInt32)(((UInt32)(bufferAllBytes[0]) << 24));
+            magicCode = bufferAllBytes[3];
+            magicCode |= (UInt32)bufferAllBytes[2] << 8;
+            magicCode |= (UInt32)bufferAllBytes[1] << 16;
+            magicCode |= (UInt32)bufferAllBytes[0] << 24;
 
-            fwBlockSize = (int)(bufferAllBytes[6]) | ((int)(bufferAllBytes[7]) << 8);
+            fwBlockSize = bufferAllBytes[6] | (bufferAllBytes[7] << 8);
 
-            fwBlockCount = (int)(bufferAllBytes[8]) | ((int)(bufferAllBytes[9]) << 8);
+            fwBlockCount = bufferAllBytes[8] | (bufferAllBytes[9] << 8);
 
-            fwSize = (int)(bufferAllBytes[10]) | ((int)(bufferAllBytes[11]) << 8);
+            fwSize = bufferAllBytes[10] | (bufferAllBytes[11] << 8);
 
-            fwChecksum = (int)(bufferAllBytes[12]) | ((int)(bufferAllBytes[13]) << 8);
+            fwChecksum = bufferAllBytes[12] | (bufferAllBytes[13] << 8);
 
-            headerChecksum = (UInt16)((int)(bufferAllBytes[14]) | ((int)(bufferAllBytes[15]) << 8));
+            headerChecksum = (UInt16)(bufferAllBytes[14] | (bufferAllBytes[15] << 8));
 
-            localChecksum = (UInt16)GetFwChecksum(bufferAllBytes);
+            localChecksum = GetFwChecksum(bufferAllBytes);
 
             if ((fwBlockSize * fwBlockCount != fwSize) || (headerChecksum != localChecksum) || (magicCode != SHWG_HEADER_KEY_1 && magicCode != SHWG_HEADER_KEY_2))
             {

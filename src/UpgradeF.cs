@@ -121,7 +121,7 @@ namespace FenvoVik
             Thread.Sleep(50);
 
             theSensor.theUsbDemoDevice.Dallas_Read(ref buffer, 2);
-            int checksum = (((int)buffer[1]) << 8) | buffer[0];
+            int checksum = (buffer[1] << 8) | buffer[0];
             if (checksum == fw_checksum)
                 return true;
             else
@@ -181,11 +181,11 @@ namespace FenvoVik
 
 		
             header_length = buffer[5] & 0xFF;
-		    block_size = ((int)buffer[6] & 0xFF) | (((int)buffer[7] << 8) & 0xFF00);
-            block_count = ((int)buffer[8] & 0xFF) | (((int)buffer[9] << 8) & 0xFF00);
-            file_size = ((int)buffer[10] & 0xFF) | (((int)buffer[11] << 8) & 0xFF00);
-            fw_checksum = ((int)buffer[12] & 0xFF) | (((int)buffer[13] << 8) & 0xFF00);
-            firmware_length = ((int)buffer[14] & 0xFF) | (((int)buffer[15] << 8) & 0xFF00);
+		    block_size = (buffer[6] & 0xFF) | ((buffer[7] << 8) & 0xFF00);
+            block_count = (buffer[8] & 0xFF) | ((buffer[9] << 8) & 0xFF00);
+            file_size = (buffer[10] & 0xFF) | ((buffer[11] << 8) & 0xFF00);
+            fw_checksum = (buffer[12] & 0xFF) | ((buffer[13] << 8) & 0xFF00);
+            firmware_length = (buffer[14] & 0xFF) | ((buffer[15] << 8) & 0xFF00);
         
 		    checksum = GetFwChecksum(buffer);
 
