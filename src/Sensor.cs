@@ -355,7 +355,10 @@ namespace FenvoVik
         {
             try
             {
-                ReadPeriod = (int)(Convert.ToDouble(time) * 1000);
+                int period = (int)(Convert.ToDouble(time) * 1000);
+                if (period < 0)
+                    return;
+                ReadPeriod = period;
                 Sensor.mre.Set();
             }
             catch (Exception)

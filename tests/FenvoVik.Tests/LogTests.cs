@@ -51,6 +51,7 @@ public class LogTests
             Ui.Type(form, "textBox_ReadPeriod", "0.2");
             int fast = Log(form, 3).Length - 1;
             Ui.Type(form, "textBox_ReadPeriod", "2");
+            Ui.Type(form, "textBox_ReadPeriod", "-1");
             Ui.Type(form, "textBox_ReadPeriod", "abc");
             int slow = Log(form, 3).Length - 1;
 
