@@ -164,8 +164,8 @@ namespace FenvoVik
             {
                 for (j = 0; j < localBuffer.Length; j++) localBuffer[j] = 0xff;
 
-                sze = ((fileLength - i) < localBuffer.Length) ? fileLength - i : fwBlockSize;
-                Buffer.BlockCopy(bufferAllBytes, i, localBuffer, 0, sze + 2);
+                sze = ((fileLength - i) < localBuffer.Length) ? fileLength - i : localBuffer.Length;
+                Buffer.BlockCopy(bufferAllBytes, i, localBuffer, 0, sze);
 
                 if (!program_block(localBuffer))
                 {

@@ -159,6 +159,11 @@ namespace FenvoVik
             }
 
 		    int fw_size = buffer.Length;
+		    if (fw_size < 16)
+		    {
+			    textBoxLog.Text +="The source is not a valid SHWG file !";
+			    return;
+		    }
 
 		    uint key = (((uint)buffer[3]) & 0xFF) | ((((uint)buffer[2]) << 8) & 0xFF00)
 			    | ((((uint)buffer[1]) << 16) & 0xFF0000) | ((((uint) buffer[0])<<24)&0xFF000000);
@@ -214,9 +219,9 @@ namespace FenvoVik
 			    for (j = 0; j < write_block_buffer.Length; j++)
 				    write_block_buffer[j] = 0xFF;
 
-			    int count = buffer.Length - i < write_block_buffer.Length ? buffer.Length - i : block_size;
+			    int count = buffer.Length - i < write_block_buffer.Length ? buffer.Length - i : write_block_buffer.Length;
 
-			    Buffer.BlockCopy(buffer, i, write_block_buffer, 0, count + 2 + 1); //copy block size + 2 Checksum + 1 Number
+			    Buffer.BlockCopy(buffer, i, write_block_buffer, 0, count); //copy block size + 2 Checksum + 1 Number, or the bytes left
 	
 			    if (program_block(write_block_buffer, options) == false) return;
 

@@ -7,8 +7,8 @@ using FenvoVik;
 
 public class UpgradeTests
 {
-    // header of 16 bytes, then 4 blocks of 16 data bytes, 2 checksum bytes and a number
-    static string Shwg(int checksumFix)
+    // header of 16 bytes, then 4 blocks of 16 data bytes, 2 checksum bytes and a number, less the last cut bytes
+    static string Shwg(int checksumFix, int cut = 0)
     {
         byte[] file = new byte[16 + 4 * 19];
         new byte[] { 0x53, 0x48, 0x57, 0x47, 0, 16, 16, 0, 4, 0, 64, 0 }.CopyTo(file, 0);
@@ -20,6 +20,7 @@ public class UpgradeTests
                 dataSum += i < 16 ? file[16 + block * 19 + i] : 0;
             }
         BitConverter.GetBytes((ushort)dataSum).CopyTo(file, 12);
+        Array.Resize(ref file, file.Length - cut);
         BitConverter.GetBytes((ushort)(0x1234 + checksumFix + file.Sum(b => b))).CopyTo(file, 14);
         string path = Path.GetTempFileName();
         File.WriteAllBytes(path, file);
@@ -49,6 +50,10 @@ public class UpgradeTests
             string log = Upgrade(form, dialog => Assert.Equal(Ui.ADUni, Ui.Text(dialog, "textBox_SerID1")),
                 dialog => Ui.Type(dialog, "textBoxFwFilename", Shwg(0)), dialog => Ui.Click(dialog, "buttonFwUpgrade"));
 
+            Assert.Equal("Done", log);
+
+            // a last block short of its number is sent filled up with 0xFF
+            log = Upgrade(form, dialog => Ui.Type(dialog, "textBoxFwFilename", Shwg(0, 1)), dialog => Ui.Click(dialog, "buttonFwUpgrade"));
             Assert.Equal("Done", log);
         }
     }
@@ -84,8 +89,9 @@ public class UpgradeTests
             // a file too short for its header and a type that is no number fail, and the sensors are read on
             string shortFile = Path.GetTempFileName();
             File.WriteAllBytes(shortFile, new byte[8]);
-            Upgrade(form, dialog => Ui.Type(dialog, "textBoxFwFilename", shortFile), dialog => Assert.ThrowsAny<Exception>(() => Ui.Click(dialog, "buttonFwUpgrade")),
+            log = Upgrade(form, dialog => Ui.Type(dialog, "textBoxFwFilename", shortFile), dialog => Ui.Click(dialog, "buttonFwUpgrade"),
                 dialog => Ui.Type(dialog, "textBoxType", "x"), dialog => Assert.ThrowsAny<Exception>(() => Ui.Click(dialog, "buttonSetType")));
+            Assert.Equal("The source is not a valid SHWG file !", log);
             File.WriteAllLines(Ui.BusFile, Ui.Bus(Ui.ADUni, Ui.DS18B20));
             Ui.Click(form, "button_Scan");
             Assert.True(Ui.WaitFor(() => Ui.Row(form, Ui.DS18B20) != null));
