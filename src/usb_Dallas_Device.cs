@@ -295,9 +295,9 @@ namespace FenvoVik
             do
             {
                 //Send command
-                writeSingleReportToDevice(data);
+                if (!writeSingleReportToDevice(data)) return false;
                 //Read response
-                readSingleReportFromDevice(ref data);
+                if (!readSingleReportFromDevice(ref data)) return false;
             } while ((sbyte)data[2] >= 0 && (sbyte)data[2] > 0);
 
             return true;
