@@ -288,12 +288,13 @@ namespace FenvoVik
             int Ret = 0;
             try
             {
-                if (this.FileLog != null && filename == null)
+                if (this.FileLog != null)
                 {
                     this.FileLog.Close();
                     this.FileLog = null;
                     this.LastHeaderString = null;
-                    return Ret;
+                    if (filename == null)
+                        return Ret;
                 }
                 if (File.Exists(filename))
                 {

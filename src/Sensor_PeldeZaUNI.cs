@@ -78,15 +78,17 @@ namespace FenvoVik
             try
             {
                 // Open file for writing
-                System.IO.FileStream _FileStream =
+                using (System.IO.FileStream _FileStream =
                    new System.IO.FileStream(_FileName, System.IO.FileMode.Create,
-                                            System.IO.FileAccess.Write);
-                // Writes a block of bytes to this stream using data from
-                // a byte array.
-                _FileStream.Write(_ByteArray, 0, _ByteArray.Length);
+                                            System.IO.FileAccess.Write))
+                {
+                    // Writes a block of bytes to this stream using data from
+                    // a byte array.
+                    _FileStream.Write(_ByteArray, 0, _ByteArray.Length);
 
-                // close file stream
-                _FileStream.Close();
+                    // close file stream
+                    _FileStream.Close();
+                }
 
                 return true;
             }
@@ -192,7 +194,7 @@ namespace FenvoVik
             if (cData == null)
                 return false;
 
-            DallasGetInfo();
+            bool info = DallasGetInfo();
             config.Type = cData[24];
 
 
@@ -345,7 +347,7 @@ namespace FenvoVik
                      break;
             }
 
-            return true;
+            return info;
         }
 
         public override int SaveSensorConfig(Config pConfig)
