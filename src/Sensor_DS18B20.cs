@@ -71,15 +71,15 @@ namespace FenvoVik
                     this.config.CalTable.Point_Out[i] = ((CalTable[j + 4]) & 0xff) | ((CalTable[j + 5] << 8) & 0xff00) | ((CalTable[j + 6] << 16) & 0xff0000) | ((CalTable[j + 7] << 24) & unchecked((int)0xff000000));
                 }
             }
-            this.config.CalPointNum = 8;
+            this.config.CalPointNum = crc == Crc[0] ? 8 : 0;
             this.config.CalTable_Exponent = -3;
             this.config.InternalExponent = -3;
         }
         public override bool SensorInit()
         {
-            this.DallasGetInfo();
+            bool info = this.DallasGetInfo();
             this.ReadCalTable();
-            return true;
+            return info;
         }
         private void WriteCalTable(Config pConfig)
         {

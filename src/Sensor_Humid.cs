@@ -361,8 +361,7 @@ namespace FenvoVik
 
         public override bool SensorInit()
         {
-            DallasGetInfo();            
-            return true;
+            return DallasGetInfo();
         }
 
     }
